@@ -23,8 +23,18 @@ public class TrackableEventHandler : MonoBehaviour, ITrackableEventHandler
         }
     }
 
+    /// <summary>
+    /// An animal of tier N needs packN bought; until then the popup points to the shop and the
+    /// card's content stays hidden.
+    /// </summary>
     void OnTrackingFound()
     {
+        int tier = GetComponentInChildren<InteractiveAnimal>(true).tier;
+        if (tier > 0 && !Purchaser.purchaseItems["com.lemon.alphabet.pack" + tier])
+        {
+            ScannerScreen.instance.msgPopup.ShowMessagePopup("This animal comes with a pack from the shop.");
+            return;
+        }
         SetContentActive(true);
         ScannerScreen.instance.SetCurrentTrackable(this);
     }

@@ -194,6 +194,33 @@ public class JobTests
     }
 
     [Fact]
+    public void LockedCardPointsToTheShopUntilItsPackIsPaid()
+    {
+        var cat = FoundCat();
+        Host.Card("cat", false);
+        Host.Card("lion", true);
+        Assert.Contains("pack from the shop", ScannerScreen.instance.msgPopup.popupText.text);
+        Assert.False(On("Languages") || On("lion"));
+        Host.Tap("Close");
+        Assert.True(On("ScannerScreen") && On("Aim"));
+        Assert.False(On("MessagePopup"));
+        Host.Card("lion", true);
+        Host.Tap("GoToShop");
+        Assert.True(On("ShopScreen"));
+        Assert.False(On("MessagePopup") || On("ScannerScreen"));
+
+        AppStore.paidForTest = "com.lemon.alphabet.pack1";
+        Host.Tap("Buy pack1");
+        Host.Tap("Back");
+        Host.Tap("Play");
+        Host.Card("lion", true);
+        Assert.True(On("Languages") && On("lion"));
+        Host.Tap("EN");
+        Assert.Equal("lion_en", GameObject.Find("lion").GetComponent<InteractiveAnimal>().languageBtnAudioSource.clip.name);
+        Assert.False(cat.languageBtnAudioSource.isPlaying);
+    }
+
+    [Fact]
     public void UnpaidPacksStayLockedPaidPacksUnlock()
     {
         SplashScreen.instance.CloseSplash();

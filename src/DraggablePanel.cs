@@ -76,9 +76,8 @@ public class DraggablePanel : IHUD
             {
                 ResetDestination();
             }
-
-            isOnDrag = false;
         }
+        isOnDrag = false;
     }
 
     private bool CheckStartDragCondition()
@@ -94,7 +93,9 @@ public class DraggablePanel : IHUD
     /// </summary>
     public virtual void CloseThisScreen()
     {
-        
+        destination = new Vector2(1080f, 0f);
+        menuRect.anchoredPosition = destination;
+        SetActive(false);
     }
 
     /// <summary>

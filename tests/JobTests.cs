@@ -303,7 +303,7 @@ public class JobTests
     }
 
     [Fact]
-    public void DraggablePanelSlidesInFollowsAnEdgeDragAndSnapsBack()
+    public void DraggablePanelSlidesInSnapsBackOnAShortDragAndClosesOnALongOne()
     {
         var panel = new GameObject("panel").AddComponent<DraggablePanel>();
         var rect = panel.GetComponent<RectTransform>();
@@ -315,6 +315,11 @@ public class JobTests
         Assert.True(rect.anchoredPosition.x > 50f);
         Host.Wait(1f);
         Assert.Equal(0f, rect.anchoredPosition.x, 0.5f);
+        Host.Swipe(600f, 900f);
+        Assert.Equal(0f, rect.anchoredPosition.x, 0.5f);
+        Host.Swipe(100f, 400f);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(1080f, rect.anchoredPosition.x);
     }
 
     [Fact]

@@ -127,9 +127,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool on = true;
-        public bool enabled { get => on; set { on = value; (this as MonoBehaviour)?.Refresh(); } }
-        public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
+        public bool enabled = true;
+        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -178,8 +177,13 @@ namespace UnityEngine
         {
             Time.time += Time.deltaTime;
             foreach (var b in all.ToList())
-                if (b.live && !b.started && (b.started = true))
+            {
+                if (b.live && !b.started)
+                {
+                    b.started = true;
                     Send(b, "Start");
+                }
+            }
             foreach (var b in all.ToList())
                 if (b.live && b.started)
                     Send(b, "Update");
@@ -219,7 +223,7 @@ namespace UnityEngine
         static void Resume(bool endOfFrame)
         {
             foreach (var r in routines.ToList())
-                if (routines.Contains(r) && r.wait is WaitForEndOfFrame == endOfFrame && (endOfFrame || Time.time >= r.due))
+                if (routines.Contains(r) && (r.wait is WaitForEndOfFrame) == endOfFrame && (endOfFrame || Time.time >= r.due))
                     Advance(r);
         }
 

@@ -54,6 +54,7 @@ public class DraggablePanel : IHUD
 
     public void EndDrag()
     {
+        isOnDrag = false;
         if (CheckStartDragCondition())
         {
             float valuex;
@@ -77,7 +78,6 @@ public class DraggablePanel : IHUD
                 ResetDestination();
             }
         }
-        isOnDrag = false;
     }
 
     private bool CheckStartDragCondition()

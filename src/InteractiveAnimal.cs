@@ -80,14 +80,15 @@ public class InteractiveAnimal : MonoBehaviour, IPointerClickHandler
         if (animalSound != null)
         {
             languageBtnAudioSource.Stop();
-            // A non-null routine means a fade is running. Stopping it and resetting to full volume
-            // lets the animal sound play at once, and the pending restore is dropped.
+            // A non-null routine means a fade is running, and it is stopped. Resetting to full volume,
+            // even after a fade to zero has finished, lets the animal sound play at once, and the
+            // pending restore is dropped.
             if (routine != null)
             {
                 StopCoroutine(routine);
-                animalAudioSource.volume = 1;
-                CancelInvoke("StartSound");
             }
+            animalAudioSource.volume = 1;
+            CancelInvoke("StartSound");
             animalAudioSource.clip = animalSound;
             animalAudioSource.Play();
         }

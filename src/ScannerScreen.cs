@@ -77,6 +77,7 @@ public class ScannerScreen : IHUD
             soundBtns.gameObject.SetActive(true);
             photoButton.gameObject.SetActive(true);
             aimText.gameObject.SetActive(false);
+            soundBtns.SetButtonsData(currentTrackable.GetComponentInChildren<InteractiveAnimal>());
         }
         else
         {

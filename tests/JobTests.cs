@@ -183,7 +183,7 @@ public class JobTests
     }
 
     [Fact]
-    public void CardLostDuringAPhotoShowsTheAimTextAfterIt()
+    public void CardLostOrFoundDuringAPhotoIsShownAfterIt()
     {
         FoundCat();
         Host.Tap("Photo");
@@ -191,6 +191,15 @@ public class JobTests
         Host.Wait(0.1f);
         Assert.True(On("Aim") && On("Back"));
         Assert.False(On("Photo") || On("Languages") || On("Watermark"));
+
+        AppStore.paidForTest = "com.lemon.alphabet.pack1";
+        Purchaser.BuyItem("com.lemon.alphabet.pack1");
+        Host.Card("cat", true);
+        Host.Tap("Photo");
+        Host.Card("lion", true);
+        Host.Wait(0.1f);
+        Host.Tap("EN");
+        Assert.Equal("lion_en", GameObject.Find("lion").GetComponent<InteractiveAnimal>().languageBtnAudioSource.clip?.name);
     }
 
     [Fact]
@@ -315,6 +324,9 @@ public class JobTests
         Assert.True(rect.anchoredPosition.x > 50f);
         Host.Wait(1f);
         Assert.Equal(0f, rect.anchoredPosition.x, 0.5f);
+        Input.touches = new[] { new Touch { position = new Vector2(200f, 960f), phase = TouchPhase.Moved } };
+        panel.StartDrag();
+        panel.EndDrag();
         Host.Swipe(600f, 900f);
         Assert.Equal(0f, rect.anchoredPosition.x, 0.5f);
         Host.Swipe(100f, 400f);

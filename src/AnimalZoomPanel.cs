@@ -52,7 +52,7 @@ public class AnimalZoomPanel : IHUD
         // The fallback sprite has no document, so nothing opens for it.
         if (pdfName != "missing")
         {
-            UnityEngine.Debug.Log("Open PDF " + pdfName);
+            Debug.Log("Open PDF " + pdfName);
             StartCoroutine(PDFReader.OpenDocLocal(pdfName));
         }
     }

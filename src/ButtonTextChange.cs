@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class ButtonTextChange : MonoBehaviour, IEventSystemHandler, IPointerEnterHandler, IPointerExitHandler
+public class ButtonTextChange : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
     Text txt;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using ArabicSupport;
 
 public class FixText : MonoBehaviour {
@@ -9,7 +10,7 @@ public class FixText : MonoBehaviour {
 
 		// Unity's Text does not join Arabic letters itself, so the text is reshaped before it is
 		// assigned.
-		this.gameObject.GetComponent<UnityEngine.UI.Text>().text = ArabicFixer.Fix(text);
+		GetComponent<Text>().text = ArabicFixer.Fix(text);
 	}
 
 }

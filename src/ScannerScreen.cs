@@ -58,15 +58,15 @@ public class ScannerScreen : IHUD
         if (trackable != null)
         {
             soundBtns.gameObject.SetActive(true);
-            photoButton.gameObject.SetActive(true);
-            aimText.gameObject.SetActive(false);
+            photoButton.SetActive(true);
+            aimText.SetActive(false);
             soundBtns.SetButtonsData(currentTrackable.GetComponentInChildren<InteractiveAnimal>());
         }
         else
         {
             soundBtns.gameObject.SetActive(false);
-            photoButton.gameObject.SetActive(false);
-            aimText.gameObject.SetActive(true);
+            photoButton.SetActive(false);
+            aimText.SetActive(true);
         }
     }
 
@@ -75,15 +75,15 @@ public class ScannerScreen : IHUD
         if (currentTrackable != null)
         {
             soundBtns.gameObject.SetActive(true);
-            photoButton.gameObject.SetActive(true);
-            aimText.gameObject.SetActive(false);
+            photoButton.SetActive(true);
+            aimText.SetActive(false);
             soundBtns.SetButtonsData(currentTrackable.GetComponentInChildren<InteractiveAnimal>());
         }
         else
         {
             soundBtns.gameObject.SetActive(false);
-            photoButton.gameObject.SetActive(false);
-            aimText.gameObject.SetActive(true);
+            photoButton.SetActive(false);
+            aimText.SetActive(true);
         }
     }
 

@@ -18,7 +18,7 @@ public class SplashScreen : IHUD
     public GameObject loadingText;
 
 
-    int phase = 0;
+    int page = 0;
     bool isMoving;
     bool isTutorial;
 
@@ -43,7 +43,7 @@ public class SplashScreen : IHUD
     void Start()
     {
         // Page width in canvas units: pages sit at x = 0, 2048, 4096…, and the strip moves to
-        // -2048 × phase.
+        // -2048 × page.
         distance = 2048;
         AdjustPanelSize();
     }
@@ -91,7 +91,7 @@ public class SplashScreen : IHUD
     /// </summary>
     void OnEnable()
     {
-        phase = 0;
+        page = 0;
         
         RefreshDots();
 
@@ -112,13 +112,13 @@ public class SplashScreen : IHUD
     public void SwitchLeft()
     {
         // Ignores swipes while a slide runs, outside the tutorial, or on the first page.
-        if (phase == 0 || isMoving || !isTutorial) return;
+        if (page == 0 || isMoving || !isTutorial) return;
 
-        phase--;
+        page--;
 
         RefreshDots();
 
-        StartCoroutine(MoveAnim(tutorialScreens.anchoredPosition, new Vector3(-distance * phase, 0)));
+        StartCoroutine(MoveAnim(tutorialScreens.anchoredPosition, new Vector3(-distance * page, 0)));
     }
 
     public void SwitchRight()
@@ -129,16 +129,16 @@ public class SplashScreen : IHUD
 
         // Swiping past the last page closes the splash; the page count is taken from the number of
         // dots.
-        if (phase == dots.Length-1)
+        if (page == dots.Length-1)
         {
             CloseSplash();
             return;
         }
-        phase++;
+        page++;
 
         RefreshDots();
 
-        StartCoroutine(MoveAnim(tutorialScreens.anchoredPosition, new Vector3(-distance * phase, 0)));
+        StartCoroutine(MoveAnim(tutorialScreens.anchoredPosition, new Vector3(-distance * page, 0)));
 
     }
 
@@ -170,7 +170,7 @@ public class SplashScreen : IHUD
     {
         for (int i = 0; i < dots.Length; i++)
         {
-            if (i == phase)
+            if (i == page)
                 dots[i].sprite = onDot;
             else
                 dots[i].sprite = offDot;
@@ -189,10 +189,9 @@ public class SplashScreen : IHUD
     {
         if (Input.touchCount > 0)
         {
-            Touch[] myTouches = Input.touches;
             // Every touch writes the same start fields, so with several fingers the last one to
             // begin decides.
-            foreach (Touch touch in myTouches)
+            foreach (Touch touch in Input.touches)
             {
                 switch (touch.phase)
                 {

@@ -20,11 +20,11 @@ public class AnimalZoomPanel : IHUD
     void LoadSprites()
     {
         animalSprites = new Dictionary<string, Sprite>();
-        Sprite[] tmpSprites = Resources.LoadAll<Sprite>("Animals");
-        for (int i = 0; i < tmpSprites.Length; i++)
+        Sprite[] sprites = Resources.LoadAll<Sprite>("Animals");
+        for (int i = 0; i < sprites.Length; i++)
         {
             // Keyed by sprite name; a later sprite with the same name replaces the earlier one.
-            animalSprites [tmpSprites [i].name] = tmpSprites [i];
+            animalSprites [sprites [i].name] = sprites [i];
         }
     }
 

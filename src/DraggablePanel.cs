@@ -57,10 +57,10 @@ public class DraggablePanel : IHUD
         isOnDrag = false;
         if (CheckStartDragCondition())
         {
-            float valuex;
+            float endX;
             if (Input.touches[0].phase == TouchPhase.Ended)
             {
-                valuex = Input.touches[0].position.x;
+                endX = Input.touches[0].position.x;
             }
             else
             {
@@ -69,7 +69,7 @@ public class DraggablePanel : IHUD
 
             // A rightward drag of more than 100 pixels closes the screen; a shorter one snaps it
             // back open.
-            if (valuex - startDragPosition.x > 100)
+            if (endX - startDragPosition.x > 100)
             {
                 CloseThisScreen();
             }
